@@ -224,6 +224,8 @@ public class ManControl : MonoBehaviour {
         {
             // Normalizing keeps diagonal input from being faster than straight input.
             Vector2 input = new Vector2(Input.GetAxis("Horizontal"), Input.GetAxis("Vertical")).normalized;
+            if (joystick != null && joystick.flag_Touch)
+                input = joystick.direction.normalized;
             Vector2 normalized = new Vector2(input.x, input.y);
 
             // Example: Speed_Move 150 at a 60 fps frame gives a speed of about 2.5.

@@ -162,7 +162,7 @@ public class ManEndTrue : MonoBehaviour {
 	public Image Image_Molecules;
 	public Image Image_DNA;
 
-	float end_Scale0;
+	float end_Scale0 = 0.3f;
 	float end_Scale0_Speed = 0.7f;
 
 	float end_Scale1 = 0.3f;

@@ -1,18 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-/// <summary>
-/// Idle wanders, RunAway moves away from a target and Chase moves toward it. setOtherState maps 1,
-/// 2 and 3 to these in order.
-/// </summary>
-public enum OthersState
-{
-	Idle,
-	RunAway,
-	Chase,
-}
-
-
 public class Man_Other : MonoBehaviour
 {
 	public Transform tr;

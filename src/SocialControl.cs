@@ -25,6 +25,14 @@ public class SocialControl : MonoBehaviour
 	
 	public static void AchievementComplete(string key)
 	{
+#if UNITY_IOS
+		IOSAchievement._ReportAchievement(key, 100f);
+#else
+		// key is the achievement ID, reported complete, and the report result is ignored.
+		Social.ReportProgress(key, 100.0, (bool success) =>
+		{
+		});
+#endif
 	}
 
 	public static void LeaderboardRegister(int score, string key)
