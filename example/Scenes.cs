@@ -197,7 +197,8 @@ public static class Scenes
         gm.PD = Add<PlayerData>(Make("PlayerData"));
         gm.MainCanvas = canvas;
         gm.AC = Enumerable.Range(0, 7).Select(i => new AudioClip { name = "BGM" + i }).ToArray();
-        float[] size = { 0.3f, 0.5f, 0.7f, 1f, 1.3f, 1.6f, 2.1f, 2.5f, 3f };
+        // Slots 7 and 8 of a class spawn only in the next class, below its level 0.
+        float[] size = { 0.3f, 0.5f, 0.7f, 1f, 1.3f, 1.6f, 2.1f, 0.1f, 0.2f };
         gm.man_OthersType = Enumerable.Range(0, 63).Select(i => Creature("Man_Other" + i, size[i % 9])).ToArray();
         gm.Text_Score = MakeText("Text_Score", canvasObj);
         gm.Text_Location = MakeText("Text_Location", canvasObj);

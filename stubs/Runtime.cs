@@ -57,7 +57,7 @@ namespace UnityEngine
         public static float deltaTime { get { return timeScale / 60f; } }
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {

@@ -107,7 +107,7 @@ public class JobTests : Session
         Assert.Equal(GameState.Play, gm.gState);
         Assert.Equal("BGM0", gm.GetComponent<AudioSource>().clip.name);
         Assert.Equal(16, Engine.objects.Count(o => o.GetComponent<Man_Other>() != null));
-        Assert.All(gm.man_Others, o => Assert.InRange(Vector2.Distance(o.transform.position, Vector2.zero), 10f, 32f));
+        Assert.All(gm.man_Others, o => Assert.InRange(Vector2.Distance(o.transform.position, Vector2.zero), 8f, 33f));
     }
 
     [Fact]
