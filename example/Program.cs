@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -145,12 +144,7 @@ public static class Host
             if (!down && c is IPointerUpHandler)
                 ((IPointerUpHandler)c).OnPointerUp(data);
         }
-        foreach (MonoBehaviour m in go.GetComponents<MonoBehaviour>())
-        {
-            MethodInfo method = m.GetType().GetMethod(down ? "OnMouseDown" : "OnMouseUp", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (method != null)
-                method.Invoke(m, null);
-        }
+        Engine.Send(go, down ? "OnMouseDown" : "OnMouseUp", null);
     }
 
     static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
