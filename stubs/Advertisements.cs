@@ -37,7 +37,6 @@ namespace UnityEngine.Advertisements
         {
             isInitialized = false;
             result = ShowResult.Finished;
-            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         }
     }
 }
