@@ -14,7 +14,7 @@ public class BackgroundManager : MonoBehaviour {
 		
 		// The grid is read around the current centre tile, before any tile is moved.
 		Vector3 curPosition = Loop_Background[4].transform.position;
-		int index = 0;
+		int index = 4;
 		float x_Pos = tr_Man.position.x; // 현재 진행상태
 		float y_Pos = tr_Man.position.y; // 현재 진행상태
 		

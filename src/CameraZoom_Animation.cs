@@ -18,6 +18,7 @@ public class CameraZoom_Animation : MonoBehaviour {
 	
 	public void StartAnimation () {
 		Index_Animation = 2;	// 축소 완료시 복원으로 재시작
+		flag_Sound = false;
 		
 		StopCoroutine("ScaleAnimation");
 		StartCoroutine("ScaleAnimation");

@@ -46,8 +46,8 @@ public class Fade_Message : MonoBehaviour {
 	{
 		// 페이드 인 실행
 		flag_Animation = true;
-		// Restarting stops an earlier copy by name, so two fade-ins never run at once; fade-in and
-		// fade-out can still overlap since they share flag_Animation.
+		// Restarting stops an earlier fade of either kind by name, since they share flag_Animation.
+		StopCoroutine ("FadeOutAnimation");
 		StopCoroutine ("FadeInAnimation");
 		StartCoroutine ("FadeInAnimation");
 	}
@@ -57,6 +57,7 @@ public class Fade_Message : MonoBehaviour {
 	{
 		// 페이드 아웃 실행
 		flag_Animation = true;
+		StopCoroutine ("FadeInAnimation");
 		StopCoroutine ("FadeOutAnimation");
 		StartCoroutine ("FadeOutAnimation");
 	}

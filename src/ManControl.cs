@@ -228,8 +228,8 @@ public class ManControl : MonoBehaviour {
                 input = joystick.direction.normalized;
             Vector2 normalized = new Vector2(input.x, input.y);
 
-            // Example: Speed_Move 150 at a 60 fps frame gives a speed of about 2.5.
-            GetComponent<Rigidbody2D>().velocity = new Vector2(normalized.x * Speed_Move * Time.deltaTime, normalized.y * Speed_Move * Time.deltaTime);
+            // Example: Speed_Move 150 gives a speed of 2.5 at any frame rate.
+            GetComponent<Rigidbody2D>().velocity = new Vector2(normalized.x * Speed_Move / 60f, normalized.y * Speed_Move / 60f);
 
             if (Input.GetKeyDown(KeyCode.Space))
             {
@@ -346,6 +346,7 @@ public class ManControl : MonoBehaviour {
     /// </summary>
     public void Revive()
     {
+        StopCoroutine("slowToDeath");
         StartCoroutine("fastToPlay");
         flag_ReviveEffect = true;
         gameObject.SetActive(true);
@@ -519,6 +520,13 @@ public class ManControl : MonoBehaviour {
                 rd.drag = 0f;
             }
         }
+    }
+
+    void OnTriggerExit2D(Collider2D collider)
+    {
+        // A rival slowed by the upgraded repulsion loses that drag once it leaves the range.
+        if (!(collider.isTrigger) && (collider.gameObject.tag == "Man_Other" || collider.gameObject.tag == "Man_Other0"))
+            collider.gameObject.GetComponent<Rigidbody2D>().drag = 0f;
     }
 
     void GameOver()
@@ -959,7 +967,7 @@ public class ManControl : MonoBehaviour {
             }
             else
             {
-                SocialControl.LeaderboardRegister(1, "LEADERBOARD_ID_2");
+                SocialControl.LeaderboardRegister(1, "LEADERBOARD_ID_1");
                 PlayerPrefs.SetInt("ENDING", 1);
                 PlayerPrefs.Save();
             }

@@ -37,8 +37,8 @@ public class ManEndTrue : MonoBehaviour {
 
 	/// <summary>
 	/// Shrinks tr linearly by 0.7 per second toward a 0.07 floor. At 60 fps, 0.7 × 0.0167 ≈ 0.0117
-	/// per frame, so a scale of 1 needs about 80 frames. The blast start size drops by 0.7 every
-	/// frame, regardless of deltaTime.
+	/// per frame, so a scale of 1 needs about 80 frames. The blast start size drops by 0.7 per
+	/// second too.
 	/// </summary>
 	IEnumerator scaleDownAnimation () {
 
@@ -54,7 +54,7 @@ public class ManEndTrue : MonoBehaviour {
 			} else {
 				tr.localScale = Vector3.Lerp(tr.localScale,
 				                             new Vector3(tr.localScale.x - scaleSpeed,tr.localScale.y - scaleSpeed, 0), Time.deltaTime);
-				PS_Blast.startSize = PS_Blast.startSize - scaleSpeed;
+				PS_Blast.startSize = PS_Blast.startSize - scaleSpeed * Time.deltaTime;
 			}
 			
 			yield return null;
@@ -269,7 +269,7 @@ public class ManEndTrue : MonoBehaviour {
 		flag_ScaleDownImageBack1Animation = true;
 		
 		while(flag_ScaleDownImageBack1Animation) {
-			if(Image_Background1.rectTransform.localScale.x < end_Scale0) {
+			if(Image_Background1.rectTransform.localScale.x < end_Scale1) {
 				flag_ScaleDownImageBack1Animation = false;
 				Image_Background1.rectTransform.localScale = new Vector3(end_Scale1, end_Scale1, 0);
 			} else {
@@ -289,7 +289,7 @@ public class ManEndTrue : MonoBehaviour {
 		flag_ScaleDownImageBack2Animation = true;
 		
 		while(flag_ScaleDownImageBack2Animation) {
-			if(Image_Background2.rectTransform.localScale.x < end_Scale0) {
+			if(Image_Background2.rectTransform.localScale.x < end_Scale2) {
 				flag_ScaleDownImageBack2Animation = false;
 				Image_Background2.rectTransform.localScale = new Vector3(end_Scale2, end_Scale2, 0);
 			} else {

@@ -351,10 +351,9 @@ public class Man_Other : MonoBehaviour
 	{
 		randomRange = Random.Range(1f, 5f);
 		birthPosition = tr.position;
-		// The direction already includes one frame's deltaTime and is reused as velocity until it
-		// is replaced.
+		// The direction is a velocity at any frame rate and is reused until it is replaced.
 		Vector2 tempVector0 = new Vector2(Random.Range(-1f, 1f), Random.Range(-1f, 1f)).normalized;
-		randomDirection = new Vector2(tempVector0.x * (Speed_Move) * Time.deltaTime, tempVector0.y * (Speed_Move) * Time.deltaTime);
+		randomDirection = new Vector2(tempVector0.x * (Speed_Move) / 60f, tempVector0.y * (Speed_Move) / 60f);
 
 		while (flag_isAlive)
 		{
@@ -368,7 +367,7 @@ public class Man_Other : MonoBehaviour
 					randomRange = Random.Range(1f, 5f);
 					birthPosition = tr.position;
 					Vector2 tempVector = new Vector2(Random.Range(-1f, 1f), Random.Range(-1f, 1f)).normalized;
-					randomDirection = new Vector2(tempVector.x * (Speed_Move) * Time.deltaTime, tempVector.y * (Speed_Move) * Time.deltaTime);
+					randomDirection = new Vector2(tempVector.x * (Speed_Move) / 60f, tempVector.y * (Speed_Move) / 60f);
 				}
 			}
 			else if (oState == OthersState.RunAway)
@@ -381,12 +380,12 @@ public class Man_Other : MonoBehaviour
 						Vector2 tempVector = new Vector2(tr.position.x - tr_Man.position.x, tr.position.y - tr_Man.position.y).normalized;
 						// The speed factor is 0.6 to 1 on x and 0.8 to 1 on y, drawn again each
 						// frame.
-						randomDirection = new Vector2(tempVector.x * Random.Range(Speed_Move * 0.6f, Speed_Move) * Time.deltaTime, tempVector.y * Random.Range(Speed_Move * 0.8f, Speed_Move) * Time.deltaTime);
+						randomDirection = new Vector2(tempVector.x * Random.Range(Speed_Move * 0.6f, Speed_Move) / 60f, tempVector.y * Random.Range(Speed_Move * 0.8f, Speed_Move) / 60f);
 					}
 					else if (man_OtherTarget != null)
 					{
 						Vector2 tempVector = new Vector2(tr.position.x - man_OtherTarget.transform.position.x, tr.position.y - man_OtherTarget.transform.position.y).normalized;
-						randomDirection = new Vector2(tempVector.x * Random.Range(Speed_Move * 0.6f, Speed_Move) * Time.deltaTime, tempVector.y * Random.Range(Speed_Move * 0.8f, Speed_Move) * Time.deltaTime);
+						randomDirection = new Vector2(tempVector.x * Random.Range(Speed_Move * 0.6f, Speed_Move) / 60f, tempVector.y * Random.Range(Speed_Move * 0.8f, Speed_Move) / 60f);
 					}
 					else { setOtherState(1); }
 				}
@@ -399,12 +398,12 @@ public class Man_Other : MonoBehaviour
 					if (flag_isMan)
 					{
 						Vector2 tempVector = new Vector2(tr_Man.position.x - tr.position.x, tr_Man.position.y - tr.position.y).normalized;
-						randomDirection = new Vector2(tempVector.x * Random.Range(Speed_Move * 0.6f, Speed_Move) * Time.deltaTime, tempVector.y * Random.Range(Speed_Move * 0.8f, Speed_Move) * Time.deltaTime);
+						randomDirection = new Vector2(tempVector.x * Random.Range(Speed_Move * 0.6f, Speed_Move) / 60f, tempVector.y * Random.Range(Speed_Move * 0.8f, Speed_Move) / 60f);
 					}
 					else if (man_OtherTarget != null)
 					{
 						Vector2 tempVector = new Vector2(man_OtherTarget.transform.position.x - tr.position.x, man_OtherTarget.transform.position.y - tr.position.y).normalized;
-						randomDirection = new Vector2(tempVector.x * Random.Range(Speed_Move * 0.6f, Speed_Move) * Time.deltaTime, tempVector.y * Random.Range(Speed_Move * 0.8f, Speed_Move) * Time.deltaTime);
+						randomDirection = new Vector2(tempVector.x * Random.Range(Speed_Move * 0.6f, Speed_Move) / 60f, tempVector.y * Random.Range(Speed_Move * 0.8f, Speed_Move) / 60f);
 					}
 					else { setOtherState(1); }
 				}

@@ -130,6 +130,9 @@ public class JobTests : Session
         Assert.Equal(x, man.position.x);
         Run("axis 0 1", "wait 1");
         Assert.InRange(man.position.y, 2.4f, 2.6f);
+        Time.timeScale = 0.5f;
+        Run("wait 1");
+        Assert.InRange(man.position.y, 3.7f, 3.8f);
     }
 
     [Fact]
@@ -191,7 +194,7 @@ public class JobTests : Session
         Assert.Equal("MONEY : 300", gm.Final_Message.text);
         Assert.Equal(300f, PlayerPrefs.GetFloat("Money"));
 
-        Run("wait 2", "tap Final_AD", "wait 2");
+        Run("wait 0.5", "tap Final_AD", "wait 2");
         Assert.False(Find("Final_GUI").activeSelf);
         Assert.Equal(ManState.Idle, Get<ManControl>("Man").mState);
         Assert.Equal(1f, Time.timeScale);
@@ -204,6 +207,8 @@ public class JobTests : Session
     public void Background_tiles_follow_the_player()
     {
         Play();
+        Run("exit Man Background4");
+        Assert.Equal(new Vector3(20, -20, 1), Find("Background8").transform.position);
         Run("axis 1 0", "wait 4.2", "axis 0 0", "exit Man Background4");
         var bm = Get<BackgroundManager>("BackgroundManager");
         Assert.Equal("Background5", bm.Loop_Background[4].name);
