@@ -63,7 +63,7 @@ public class Man_Other : MonoBehaviour
 
 		// With several circle colliders, the last trigger one becomes cCollider. It is the
 		// detection range whose radius SetClass changes per class.
-		CircleCollider2D[] tempColliders = base.gameObject.GetComponents<CircleCollider2D>();
+		CircleCollider2D[] tempColliders = gameObject.GetComponents<CircleCollider2D>();
 		if (tempColliders.Length > 1)
 		{
 			for (int i = 0; i < tempColliders.Length; ++i)
@@ -83,7 +83,7 @@ public class Man_Other : MonoBehaviour
 	{
 		// Only the "Man_Other" tag gets level and colour from its Scale. Other tags take only the
 		// class speed and radius, keeping their own colour.
-		if (base.gameObject.tag == "Man_Other")
+		if (gameObject.tag == "Man_Other")
 		{
 			initAndApply();
 		}
@@ -130,7 +130,7 @@ public class Man_Other : MonoBehaviour
 			if (Obj_Man_Other.Scale <= Scale)
 			{
 				Set_Man_Other(Obj_Man_Other.Scale / currentEatRateOfScale);
-				if (base.gameObject.tag == "Man_Other")
+				if (gameObject.tag == "Man_Other")
 				{
 					// Level and colour are recomputed after growth because the new Scale may cross
 					// a level boundary.
@@ -141,7 +141,7 @@ public class Man_Other : MonoBehaviour
 			}
 			else
 			{
-				Destroy(base.gameObject);
+				Destroy(gameObject);
 			}
 		}
 	}
@@ -149,14 +149,12 @@ public class Man_Other : MonoBehaviour
 	{
 		// The trigger name comes from the game's class, not this creature's. Class 0 gives
 		// "Man3_Eat", which the Animator must define.
-		int tempClass = GM.currentClass + 3;
-		string tempAniString = "Man" + tempClass + "_Eat";
-		mAnimator.SetTrigger(tempAniString);
+		mAnimator.SetTrigger("Man" + (GM.currentClass + 3) + "_Eat");
 	}
 	private void Set_Man_Other(float f_scale)
 	{
 		Scale = Scale + f_scale;
-		base.transform.localScale = base.transform.localScale + new Vector3(f_scale, f_scale, 0f);
+		transform.localScale = transform.localScale + new Vector3(f_scale, f_scale, 0f);
 	}
 
 
@@ -274,73 +272,72 @@ public class Man_Other : MonoBehaviour
 
 		if (Level == 0)
 		{
-			// alpha runs from 0 to 1 across the level's scale band. The first Color argument is
-			// red, whatever the local name. Example: Scale 0.4 gives alpha 0.5, red (180 + 37.5) /
-			// 255.
-			float alpha = (Scale - ScaleOfLevel0) / (ScaleOfLevel1 - ScaleOfLevel0);
+			// ratio runs from 0 to 1 across the level's scale band. Example: Scale 0.4 gives ratio
+			// 0.5, red (180 + 37.5) / 255.
+			float ratio = (Scale - ScaleOfLevel0) / (ScaleOfLevel1 - ScaleOfLevel0);
 
-			float greenValue = 75 * alpha;
-			float redValue = 60 * alpha;
-			float blueValue = 30 * alpha;
+			float redValue = 75 * ratio;
+			float greenValue = 60 * ratio;
+			float blueValue = 30 * ratio;
 
-			tempColor = new Color((180 + greenValue) / 255f, (40 + redValue) / 255f, (40 + blueValue) / 255f, 1f);
+			tempColor = new Color((180 + redValue) / 255f, (40 + greenValue) / 255f, (40 + blueValue) / 255f, 1f);
 		}
 		else if (Level == 1)
 		{
-			float alpha = (Scale - ScaleOfLevel1) / (ScaleOfLevel2 - ScaleOfLevel1);
+			float ratio = (Scale - ScaleOfLevel1) / (ScaleOfLevel2 - ScaleOfLevel1);
 
-			float redValue = 0 * alpha;
-			float greenValue = 155 * alpha;
-			float blueValue = 70 * alpha;
+			float redValue = 0 * ratio;
+			float greenValue = 155 * ratio;
+			float blueValue = 70 * ratio;
 
 			tempColor = new Color((255 + redValue) / 255f, (100 + greenValue) / 255f, (70 + blueValue) / 255f, 1f);
 		}
 		else if (Level == 2)
 		{
-			float alpha = (Scale - ScaleOfLevel2) / (ScaleOfLevel3 - ScaleOfLevel2);
+			float ratio = (Scale - ScaleOfLevel2) / (ScaleOfLevel3 - ScaleOfLevel2);
 
-			float greenValue = -205 * alpha;
-			float redValue = 0 * alpha;
-			float blueValue = 40 * alpha;
+			float redValue = -205 * ratio;
+			float greenValue = 0 * ratio;
+			float blueValue = 40 * ratio;
 
-			tempColor = new Color((255 + greenValue) / 255f, (255 + redValue) / 255f, (140 + blueValue) / 255f, 1f);
+			tempColor = new Color((255 + redValue) / 255f, (255 + greenValue) / 255f, (140 + blueValue) / 255f, 1f);
 		}
 		else if (Level == 3)
 		{
-			float alpha = (Scale - ScaleOfLevel3) / (ScaleOfLevel4 - ScaleOfLevel3);
+			float ratio = (Scale - ScaleOfLevel3) / (ScaleOfLevel4 - ScaleOfLevel3);
 
-			float redValue = -30 * alpha;
-			float greenValue = -95 * alpha;
-			float blueValue = 75 * alpha;
+			float redValue = -30 * ratio;
+			float greenValue = -95 * ratio;
+			float blueValue = 75 * ratio;
 
 			tempColor = new Color((50 + redValue) / 255f, (255 + greenValue) / 255f, (180 + blueValue) / 255f, 1f);
 		}
 		else if (Level == 4)
 		{
-			float alpha = (Scale - ScaleOfLevel4) / (ScaleOfLevel5 - ScaleOfLevel4);
+			float ratio = (Scale - ScaleOfLevel4) / (ScaleOfLevel5 - ScaleOfLevel4);
 
-			float greenValue = 60 * alpha;
-			float redValue = -40 * alpha;
-			float blueValue = -55 * alpha;
+			float redValue = 60 * ratio;
+			float greenValue = -40 * ratio;
+			float blueValue = -55 * ratio;
 
-			tempColor = new Color((20 + greenValue) / 255f, (160 + redValue) / 255f, (255 + blueValue) / 255f, 1f);
+			tempColor = new Color((20 + redValue) / 255f, (160 + greenValue) / 255f, (255 + blueValue) / 255f, 1f);
 		}
 		else if (Level == 5)
 		{
-			float alpha = (Scale - ScaleOfLevel5) / (ScaleOfLevel6 - ScaleOfLevel5);
+			float ratio = (Scale - ScaleOfLevel5) / (ScaleOfLevel6 - ScaleOfLevel5);
 
-			float greenValue = 60 * alpha;
-			float redValue = -120 * alpha;
-			float blueValue = 55 * alpha;
+			float redValue = 60 * ratio;
+			float greenValue = -120 * ratio;
+			float blueValue = 55 * ratio;
 
-			tempColor = new Color((80 + greenValue) / 255f, (120 + redValue) / 255f, (200 + blueValue) / 255f, 1f);
+			tempColor = new Color((80 + redValue) / 255f, (120 + greenValue) / 255f, (200 + blueValue) / 255f, 1f);
 		}
 		else if (Level == 6)
 		{
 			tempColor = new Color(255f / 255f, 255f / 255f, 255f / 255f, 1f);
 		}
 		
-		base.GetComponent<SpriteRenderer>().color = tempColor;
+		GetComponent<SpriteRenderer>().color = tempColor;
 		// The Animator's sprite is tinted too, so the eating animation keeps the size colour.
 		mAnimator.GetComponent<SpriteRenderer>().color = tempColor;
 	}
@@ -421,7 +418,7 @@ public class Man_Other : MonoBehaviour
 			// removes the creature.
 			if (distance > 35f)
 			{
-				Destroy(base.gameObject);
+				Destroy(gameObject);
 			}
 			yield return new WaitForSeconds(6f);
 		}
