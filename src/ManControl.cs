@@ -52,7 +52,7 @@ public class ManControl : MonoBehaviour {
     [HideInInspector]
     private bool flag_ReviveEffect = false;
     [HideInInspector]
-    private bool flag_ScaleAniamtion = false;
+    private bool flag_ScaleAnimation = false;
     
     /// <summary>
     /// Level is reset to 0 after each evolve. Class only ever grows, by one per finished evolve.
@@ -226,10 +226,9 @@ public class ManControl : MonoBehaviour {
             Vector2 input = new Vector2(Input.GetAxis("Horizontal"), Input.GetAxis("Vertical")).normalized;
             if (joystick != null && joystick.flag_Touch)
                 input = joystick.direction.normalized;
-            Vector2 normalized = new Vector2(input.x, input.y);
 
             // Example: Speed_Move 150 gives a speed of 2.5 at any frame rate.
-            GetComponent<Rigidbody2D>().velocity = new Vector2(normalized.x * Speed_Move / 60f, normalized.y * Speed_Move / 60f);
+            GetComponent<Rigidbody2D>().velocity = new Vector2(input.x * Speed_Move / 60f, input.y * Speed_Move / 60f);
 
             if (Input.GetKeyDown(KeyCode.Space))
             {
@@ -356,7 +355,7 @@ public class ManControl : MonoBehaviour {
 
         StartCoroutine("backToIdle");
 
-        flag_ScaleAniamtion = true;
+        flag_ScaleAnimation = true;
         // The target is the Scale field, which death never lowers, so the creature returns to its
         // pre-death size.
         StartCoroutine("ScaleUpToRevive");
@@ -419,14 +418,14 @@ public class ManControl : MonoBehaviour {
     IEnumerator ScaleDownToDeath()
     {
         float speed = 2f;
-        while(flag_ScaleAniamtion)
+        while(flag_ScaleAnimation)
         {
             // Lerp toward (x - 2) by 2 * deltaTime removes about 4 * deltaTime per frame, roughly
             // 0.067 at 60 fps before slow motion.
             tr.localScale = Vector3.Lerp(tr.localScale, new Vector3(tr.localScale.x - speed, tr.localScale.y - speed, 1f), (speed) * Time.deltaTime);
             if (tr.localScale.x <= 0.1f || tr.localScale.y <= 0.1f)
             {
-                flag_ScaleAniamtion = false;
+                flag_ScaleAnimation = false;
                 // Clamped at 0.1 rather than 0 so the revive growth has a nonzero size to start
                 // from.
                 tr.localScale = new Vector3(0.1f, 0.1f, 1f);
@@ -440,13 +439,13 @@ public class ManControl : MonoBehaviour {
     IEnumerator ScaleUpToRevive()
     {
         float speed = 1f;
-        while (flag_ScaleAniamtion)
+        while (flag_ScaleAnimation)
         {
             // This grows by about deltaTime per frame until it reaches Scale.
             tr.localScale = Vector3.Lerp(tr.localScale, new Vector3(tr.localScale.x + speed, tr.localScale.y + speed, 1f), (speed) * Time.deltaTime);
             if (tr.localScale.x >= Scale || tr.localScale.y >= Scale)
             {
-                flag_ScaleAniamtion = false;
+                flag_ScaleAnimation = false;
                 tr.localScale = new Vector3(Scale, Scale, tr.localScale.z);
             }
             yield return null;
@@ -500,8 +499,7 @@ public class ManControl : MonoBehaviour {
                             }
                             else
                             {
-                                Rigidbody2D rd = collider.gameObject.GetComponent<Rigidbody2D>();
-                                rd.drag = Repulsion_Power;
+                                collider.gameObject.GetComponent<Rigidbody2D>().drag = Repulsion_Power;
                             }
                         }
                         else
@@ -516,8 +514,7 @@ public class ManControl : MonoBehaviour {
             {
                 // While the skill is off, drag on bodies still in range is reset to 0 each physics
                 // step.
-                Rigidbody2D rd = collider.gameObject.GetComponent<Rigidbody2D>();
-                rd.drag = 0f;
+                collider.gameObject.GetComponent<Rigidbody2D>().drag = 0f;
             }
         }
     }
@@ -538,7 +535,7 @@ public class ManControl : MonoBehaviour {
 
         GetComponent<Rigidbody2D>().velocity = Vector3.zero;
 
-        flag_ScaleAniamtion = true;
+        flag_ScaleAnimation = true;
         StartCoroutine("ScaleDownToDeath");
 
         GM.GameOver();
@@ -571,9 +568,7 @@ public class ManControl : MonoBehaviour {
 
         // Class 0 uses form 3, so the trigger is "Man3_Eat". SetLevel runs after growth so the new
         // Scale picks the level.
-        int Index = Class + 3;
-        string st1 = "Man" + Index + "_Eat";
-        mAnimator.SetTrigger(st1);
+        mAnimator.SetTrigger("Man" + (Class + 3) + "_Eat");
         skillRegen_Animation.EatAnimation();
 
         //CheckLevel
@@ -662,8 +657,7 @@ public class ManControl : MonoBehaviour {
 
     void SetRGB()
     {
-        Color newColor;
-        newColor = new Color();
+        Color newColor = new Color();
         if (Level == 0)
         {
             // ratio runs from 0 to 1 across the level's scale band. Example: Scale 0.4 gives 0.5,
@@ -850,8 +844,7 @@ public class ManControl : MonoBehaviour {
         int Index = Class + 3;
         if (Index < 10)
         {
-            string st1 = "Man" + Index + "_Eat";
-            mAnimator.SetTrigger(st1);
+            mAnimator.SetTrigger("Man" + Index + "_Eat");
         }
 
         // Class has not been incremented yet, so Class + 1 names the form being entered. Each step
@@ -926,11 +919,11 @@ public class ManControl : MonoBehaviour {
         {
             // Class 6 has no next form. This path plays the ending instead.
             GM.GameOverWithoutUI();
-            StartCoroutine("EndingRountine");
+            StartCoroutine("EndingRoutine");
         }
     }
 
-    IEnumerator EndingRountine()
+    IEnumerator EndingRoutine()
     {
         GM.StopGM();
         PS_Revive.Play();
@@ -978,7 +971,7 @@ public class ManControl : MonoBehaviour {
         // This yield lets the scene load take over before the coroutine ends.
         yield return null;
 
-        StopCoroutine("EndingRountine");
+        StopCoroutine("EndingRoutine");
     }
 
     #region Animation
