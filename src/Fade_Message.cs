@@ -95,7 +95,7 @@ public class Fade_Message : MonoBehaviour {
 
 			yield return null;
 		}
-		StopCoroutine ("StopInAnimation");
+		StopCoroutine ("FadeInAnimation");
 	}
 
 	// 페이드 아웃 애니메이션 함수
@@ -120,6 +120,6 @@ public class Fade_Message : MonoBehaviour {
 
 			yield return null;
 		}
-		StopCoroutine ("StopFadeOutAnimation");
+		StopCoroutine ("FadeOutAnimation");
 	}
 }
