@@ -23,7 +23,7 @@ public class CameraZoomOutAnimation : MonoBehaviour {
 			if(mainCamera.orthographicSize > MaxSize) {
 				flag_Animation = false;
 				mainCamera.orthographicSize = MaxSize;
-				MEB.didFinishedCamearaScale();
+				MEB.didFinishedCameraScale();
 			}
 			else {
 				// Adds PlusSpeed times deltaTime each frame, about 1 unit per second.

@@ -25,7 +25,7 @@ public class CameraZoomOutAnimationTrue : MonoBehaviour {
 			if(mainCamera.orthographicSize > MaxSize) {
 				flag_Animation = false;
 				mainCamera.orthographicSize = MaxSize;
-				MET.didFinishedCamearaAnimation();
+				MET.didFinishedCameraAnimation();
 			}
 			else {
 				// Grows PlusSpeed units per second, so going from 10 to MaxSize 100 takes about 30

@@ -8,7 +8,7 @@ public class ManEndBad : MonoBehaviour {
 	/// <summary>
 	/// Once the camera zoom-out ends, the other character starts its move.
 	/// </summary>
-	public void didFinishedCamearaScale() {
+	public void didFinishedCameraScale() {
 		MOEB.StartAnimation ();
 	}
 

@@ -79,7 +79,7 @@ public class ManEndTrue : MonoBehaviour {
 	public ParticleSystem PS_Blast;
 	public ParticleSystem PS_BigBang;
 
-	public void didFinishedCamearaAnimation() {
+	public void didFinishedCameraAnimation() {
 
 		Final_GUI.SetActive (true);
 	}
@@ -412,7 +412,7 @@ public class ManEndTrue : MonoBehaviour {
 
 		yield return new WaitForSeconds (5.0f);
 
-		// Showing the menu has no further effect if didFinishedCamearaAnimation already activated
+		// Showing the menu has no further effect if didFinishedCameraAnimation already activated
 		// it.
 		Final_GUI.SetActive (true);
 
