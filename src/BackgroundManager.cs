@@ -20,29 +20,29 @@ public class BackgroundManager : MonoBehaviour {
 		
 		// radius is used as the full tile width, so half of it gives the left edge of the centre
 		// tile.
-		float _Prev_Pos = curPosition.x - radius*0.5f;
+		float x_Left = curPosition.x - radius*0.5f;
 		// This is the top edge of the centre tile. Any y at or above it belongs to the top row.
-		float _DPrev_Pos = curPosition.y + radius*0.5f;
+		float y_Top = curPosition.y + radius*0.5f;
 		
 		// Tiles are numbered row by row, 0-2 on the top row, 3-5 in the middle and 6-8 on the
 		// bottom, with 4 as the centre. The player's cell comes from the centre tile's edges.
 		// Example: centre at (0,0) with radius 20 gives edges at x=-10..10 and y=-10..10, so a
 		// player at (15,3) gets index 5.
-		if(x_Pos < _Prev_Pos && y_Pos >= _DPrev_Pos){ // 0
+		if(x_Pos < x_Left && y_Pos >= y_Top){ // 0
 			index = 0;
-		}else if(x_Pos >= _Prev_Pos && x_Pos < _Prev_Pos+radius && y_Pos >= _DPrev_Pos){ // 1
+		}else if(x_Pos >= x_Left && x_Pos < x_Left+radius && y_Pos >= y_Top){ // 1
 			index = 1;
-		}else if(x_Pos >= _Prev_Pos+radius && y_Pos >= _DPrev_Pos){ // 2
+		}else if(x_Pos >= x_Left+radius && y_Pos >= y_Top){ // 2
 			index = 2;
-		}else if(x_Pos <= _Prev_Pos && y_Pos < _DPrev_Pos && y_Pos >= _DPrev_Pos-radius){ // 3
+		}else if(x_Pos <= x_Left && y_Pos < y_Top && y_Pos >= y_Top-radius){ // 3
 			index = 3;
-		}else if(x_Pos >= _Prev_Pos+radius && y_Pos < _DPrev_Pos && y_Pos >= _DPrev_Pos-radius){ // 5
+		}else if(x_Pos >= x_Left+radius && y_Pos < y_Top && y_Pos >= y_Top-radius){ // 5
 			index = 5;
-		}else if(x_Pos < _Prev_Pos && y_Pos < _DPrev_Pos-radius){ // 6
+		}else if(x_Pos < x_Left && y_Pos < y_Top-radius){ // 6
 			index = 6;
-		}else if(x_Pos >= _Prev_Pos && x_Pos < _Prev_Pos+radius && y_Pos <= _DPrev_Pos-radius){ // 7
+		}else if(x_Pos >= x_Left && x_Pos < x_Left+radius && y_Pos <= y_Top-radius){ // 7
 			index = 7;
-		}else if(x_Pos >= _Prev_Pos+radius && y_Pos < _DPrev_Pos-radius){ // 8
+		}else if(x_Pos >= x_Left+radius && y_Pos < y_Top-radius){ // 8
 			index = 8;
 		}
 
