@@ -1,11 +1,10 @@
 using UnityEngine;
-using UnityStandardAssets.CrossPlatformInput;
 using UnityEngine.EventSystems;
 
 
 namespace UnityStandardAssets.CrossPlatformInput
 {
-    public class ScreenTouch : MonoBehaviour, IPointerDownHandler, IEventSystemHandler, IPointerUpHandler, IDragHandler
+    public class ScreenTouch : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IDragHandler
     {
 		
         public RectTransform rect_Canvas;
