@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test a job of DESIGN.md's list, through the scenes as the program joins them.</summary>
-public class JobTests : Session
+/// <summary>One test a feature of the game, played through the scenes as the program joins them.</summary>
+public class FeatureTests : Session
 {
     [Fact]
     public void Intro_unlocks_by_ending_saves_sound_and_opens_its_screens()
